@@ -1,0 +1,8 @@
+/*
+ * Memberless PropertyAttribute used to tag serialized fields such as WeaponGroup._fireSwordVal.
+ */
+using UnityEngine;
+
+public class ReadOnlyAttribute : PropertyAttribute
+{
+}
