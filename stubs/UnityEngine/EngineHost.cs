@@ -92,12 +92,12 @@ namespace UnityEngine
 
         internal static void Register(GameObject g) { objects.Add(g); }
 
-        internal static Object Find(Type type)
+        internal static Object Find(Type type, string tag = null)
         {
             foreach (GameObject g in objects)
                 if (!g.destroyed && g.activeInHierarchy)
                     foreach (Component c in g.components)
-                        if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+                        if (type.IsInstanceOfType(c) && !c.destroyed && (tag == null || g.tag == tag)) return c;
             return null;
         }
 

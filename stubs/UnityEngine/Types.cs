@@ -131,20 +131,8 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public int pixelWidth = 1280, pixelHeight = 720;
 
-        public static Camera main
-        {
-            get
-            {
-                foreach (Camera c in FindAll<Camera>()) if (c.CompareTag("MainCamera")) return c;
-                return null;
-            }
-        }
-
-        static IEnumerable<T> FindAll<T>() where T : Component
-        {
-            Object found = FindObjectOfType(typeof(T));
-            if (found != null) yield return (T)found;
-        }
+        /// <summary>The first active camera tagged MainCamera.</summary>
+        public static Camera main { get { return (Camera)EngineHost.Find(typeof(Camera), "MainCamera"); } }
 
         public Vector3 ScreenToWorldPoint(Vector3 screen)
         {
