@@ -50,6 +50,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Abs(float f) { return Math.Abs(f); }
+        public static int Abs(int value) { return Math.Abs(value); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
     }
 
