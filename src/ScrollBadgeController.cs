@@ -244,7 +244,10 @@ public class ScrollBadgeController : tk2dUIBaseDemoController
 				position -= size;
 		}
 		
-		lastListItem.transform.localPosition = new Vector3(position,lastListItem.transform.localPosition.y,0);
+		if(scrollAxes==Axes.XAxis)
+			lastListItem.transform.localPosition = new Vector3(position,lastListItem.transform.localPosition.y,0);
+		else
+			lastListItem.transform.localPosition = new Vector3(lastListItem.transform.localPosition.x,position,0);
 
 		if(scrollAxes==Axes.XAxis)
 			position += (lastListItem.GetMaxBounds() - lastListItem.GetMinBounds()).x;

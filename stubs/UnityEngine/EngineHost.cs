@@ -218,10 +218,27 @@ namespace UnityEngine
 
         static void CopyFields(object source, object target, Dictionary<Object, Object> map)
         {
-            for (Type t = source.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+            foreach (FieldInfo f in SerializedFields(source.GetType()))
+                f.SetValue(target, Remap(f.GetValue(source), map));
+        }
+
+        static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly)
-                        f.SetValue(target, Remap(f.GetValue(source), map));
+                        yield return f;
+        }
+
+        /// <summary>As Unity's serializer leaves them, serialized strings and arrays start empty, never null.</summary>
+        internal static void InitSerialized(Component c)
+        {
+            foreach (FieldInfo f in SerializedFields(c.GetType()))
+            {
+                if (f.GetValue(c) != null) continue;
+                if (f.FieldType == typeof(string)) f.SetValue(c, string.Empty);
+                else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+            }
         }
 
         static object Remap(object value, Dictionary<Object, Object> map)

@@ -70,6 +70,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
+            EngineHost.InitSerialized(c);
             Attach(c);
             MonoBehaviour b = c as MonoBehaviour;
             if (b != null && activeInHierarchy) EngineHost.Activate(b);
