@@ -177,6 +177,9 @@ namespace UnityEngine
             if (!ReferenceEquals(value, null)) value.children.Add(this);
         }
 
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index) { return children[index]; }
+
         public void Translate(Vector3 translation) { position = position + translation; }
     }
 }
