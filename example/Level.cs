@@ -45,7 +45,9 @@ public class Level
     GameObject Prefab(string name, float width)
     {
         GameObject tile = Obj(name, prefabs);
-        tile.AddComponent<Tiling3>().width = width;
+        Tiling3 tiling = tile.AddComponent<Tiling3>();
+        tiling.width = width;
+        tiling.despawnDistance = 5;
         return tile;
     }
 
@@ -122,6 +124,7 @@ public class Level
         hero.tag = "Player";
         hero.AddComponent<Collider2D>();
         app.hero = hero.AddComponent<PlayerHealth>();
+        app.hero.health = 70;
         userControl = hero.AddComponent<Platformer2DUserControlSwipe>();
         hero.AddComponent<MoveX_ground>().speed = 0.25f;
         hero.AddComponent<Animator2>();
@@ -141,7 +144,7 @@ public class Level
         app.gameCamera = cam = camObj.AddComponent<Camera>();
         zoom = camObj.AddComponent<ZoomFactorManager>();
         zoom.tk2dCam = camObj.AddComponent<tk2dCamera>();
-        camObj.AddComponent<TestScreenToWORL>();
+        Obj("screenCornerMarker", root).AddComponent<TestScreenToWORL>();
 
         // Ground: the master factory (midground with static backgrounds) changes group and makes
         // the sub factory (ground, with transition tiles) follow.
@@ -162,9 +165,6 @@ public class Level
         midground = Obj("MidgroundFactory", camObj, 15, 0, 10).AddComponent<GroundFactory>();
         midground.prefabGroupList = new[] { new GroundFactory.PrefabGroup { spawnPool = mid1 }, new GroundFactory.PrefabGroup { spawnPool = mid2 } };
         midground.isSubChange = false;
-        midground.numMaxPrefabSameGroupNext1 = 2;
-        midground.numMaxPrefabSameGroupNext2 = 3;
-        midground.numMaxPrefabSameGroupNext3 = 4;
         midground.subChangeList = new[] { ground };
         midground.groundToSwap = new[] { ground, midground };
         midground.staticBgSwap = new[] { Obj("staticBg1", root), Obj("staticBg2", root) };

@@ -46,6 +46,8 @@ public static class Program
         EngineHost.Steps(2);
         Console.WriteLine("ground factory back at " + level.ground.transform.localPosition + ", weapon " + level.weapons.currentWeaponName);
 
+        Console.WriteLine("-- the run ends");
+        level.hero.GetComponent<MoveX_ground>().speed = 0;
         Web();
 
         Console.WriteLine("-- back to start");
