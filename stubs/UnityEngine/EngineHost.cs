@@ -76,7 +76,11 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in objects.ToArray())
-                if (!g.destroyed && g.transform.parent == null) Destroy(g);
+            {
+                // As Unity does, an exception in one object's OnDestroy is logged and the rest go on.
+                try { if (!g.destroyed && g.transform.parent == null) Destroy(g); }
+                catch (Exception e) { Debug.Log(e); }
+            }
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
