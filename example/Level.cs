@@ -4,6 +4,7 @@
  * Unity's Awake/OnEnable run. Prefabs live under an inactive root, as assets outside the scene.
  */
 using System.Collections.Generic;
+using System.Linq;
 using HeroController;
 using PathologicalGames;
 using UnityEngine;
@@ -33,6 +34,13 @@ public class Level
     public ScrollPromoController promoList;
     public ScrollBadgeController badgeList;
     public GameObject promoBoard, badgeAlt;
+
+    /// <summary>The rows of a scroll list: the components T on its content's children.</summary>
+    public static T[] Rows<T>(tk2dUIScrollableArea area) where T : Component
+    {
+        Transform content = area.contentContainer.transform;
+        return Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponent<T>()).Where(r => r).ToArray();
+    }
 
     public static GameObject Obj(string name, GameObject parent, float x = 0, float y = 0, float z = 0)
     {

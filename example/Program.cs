@@ -99,8 +99,7 @@ public static class Program
         level.promo.LoadXML(() => { level.promoList.CreatePromoList(); done = true; });
         if (EngineHost.RunUntil(() => done, 1f / 60f, 5))
         {
-            Transform content = level.promoList.manualScrollableArea.contentContainer.transform;
-            PromoScrollItem[] items = Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponent<PromoScrollItem>()).Where(i => i).ToArray();
+            PromoScrollItem[] items = Level.Rows<PromoScrollItem>(level.promoList.manualScrollableArea);
             EngineHost.RunUntil(() => items.All(i => i.img != null), 1f / 60f, 5);
             Console.WriteLine("promo order time " + UI_Manager.instance.isPromoOrderTime + ", items: "
                 + string.Join(", ", items.Select(i => i.itemName + " " + (i.img == null ? "no image" : i.img.width + "x" + i.img.height))));

@@ -42,12 +42,19 @@ public abstract class SceneTest : IDisposable
     /// <summary>Starts the game server stand-in on a free local port and points the game's URLs at it.</summary>
     protected void StartServer(string salt = "SALT_PLACEHOLDER")
     {
+        int port = FreePort();
+        server = GameServer.Start(port, Path.Combine(AppContext.BaseDirectory, "data"), salt);
+        PointServerAt(port);
+    }
+
+    /// <summary>A local port nothing listens on.</summary>
+    protected static int FreePort()
+    {
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        server = GameServer.Start(port, Path.Combine(AppContext.BaseDirectory, "data"), salt);
-        PointServerAt(port);
+        return port;
     }
 
     protected static void PointServerAt(int port)

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -57,8 +56,7 @@ public class UiTests : SceneTest
         PlayerPrefs.SetInt("badge_Magic_Gold", 0);
         Level level = Level.Build();
         EngineHost.Step();
-        Transform content = level.badgeList.manualScrollableArea.contentContainer.transform;
-        BadgeBoxGroup[] rows = Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponent<BadgeBoxGroup>()).Where(r => r).ToArray();
+        BadgeBoxGroup[] rows = Level.Rows<BadgeBoxGroup>(level.badgeList.manualScrollableArea);
         Assert.Equal(2, rows.Length);
         Assert.Equal("badge_Boss_Bronze badge_Pickup_Bronze badge_Kills_Silver",
             rows[0].icon1.spriteName + " " + rows[0].icon2.spriteName + " " + rows[1].icon1.spriteName);

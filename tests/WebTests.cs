@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
@@ -48,10 +46,7 @@ public class WebTests : SceneTest
     [Fact]
     public void CheckIfCanEnter_Unreachable_RetriesThrice_ThenShowsMessage_AndCannotEnter()
     {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        PointServerAt(((IPEndPoint)probe.LocalEndpoint).Port);
-        probe.Stop();
+        PointServerAt(FreePort());
         LeaderboardCom.CAN_ENTER = true;
         bool done = false;
         string log = Captured(() => level.leaderboard.CheckIfCanEnter(42, () => done = true));
@@ -80,8 +75,7 @@ public class WebTests : SceneTest
         Assert.Equal(1, AppManager.GetPlayerPref_int(PromoCom.IS_PROMO_ORDER_TIME_PlayerPrefName));
         Assert.DoesNotContain(GlobalData.xmlPromoData.ChildNodes.Cast<System.Xml.XmlNode>(), n => n is System.Xml.XmlComment);
 
-        Transform content = level.promoList.manualScrollableArea.contentContainer.transform;
-        PromoScrollItem[] items = Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponent<PromoScrollItem>()).Where(i => i).ToArray();
+        PromoScrollItem[] items = Level.Rows<PromoScrollItem>(level.promoList.manualScrollableArea);
         Assert.Equal(new[] { "Item 1", "Item 2" }, items.Select(i => i.nameText.text));
         Assert.Equal("https://leaderboard-host.example/promo/ld/img/item2.png", items[1].imgUrl);
         Assert.True(EngineHost.RunUntil(() => items[1].img != null));
