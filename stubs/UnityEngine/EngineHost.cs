@@ -1,7 +1,8 @@
 /*
  * Stand-in for the Unity engine's player loop (UnityEngine), which no registry serves. The example
  * and the tests drive it: Step runs one frame (Start, Update, invokes, coroutines, web callbacks,
- * tweens), Trigger2D raises OnTriggerEnter2D between two objects, Reset empties the scene.
+ * tweens), Trigger2D raises OnTriggerEnter2D between two objects, Reset empties the scene. As in
+ * Unity, an exception thrown by a script's message or coroutine step is logged and the frame goes on.
  */
 using System;
 using System.Collections;
@@ -9,7 +10,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using System.Threading;
 
 namespace UnityEngine
@@ -76,11 +76,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in objects.ToArray())
-            {
-                // As Unity does, an exception in one object's OnDestroy is logged and the rest go on.
-                try { if (!g.destroyed && g.transform.parent == null) Destroy(g); }
-                catch (Exception e) { Debug.Log(e); }
-            }
+                if (!g.destroyed && g.transform.parent == null) Destroy(g);
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
@@ -120,8 +116,9 @@ namespace UnityEngine
                 methods[key] = method;
             }
             if (method == null) return null;
+            // As Unity does, a script's exception is logged and the frame goes on.
             try { return method.Invoke(target, args); }
-            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+            catch (TargetInvocationException e) { Debug.Log(e.InnerException); return null; }
         }
 
         internal static void Activate(MonoBehaviour b)
@@ -285,7 +282,10 @@ namespace UnityEngine
 
         static void Advance(Coroutine c)
         {
-            if (!c.routine.MoveNext()) { c.done = true; return; }
+            bool more;
+            try { more = c.routine.MoveNext(); }
+            catch (Exception e) { Debug.Log(e); more = false; }
+            if (!more) { c.done = true; return; }
             WaitForSeconds wait = c.routine.Current as WaitForSeconds;
             if (wait != null) c.resumeAt = Time.time + wait.seconds;
         }
