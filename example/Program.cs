@@ -43,8 +43,9 @@ public static class Program
 
         Console.WriteLine("-- restart");
         level.app.Restart();
+        float heroX = level.hero.transform.position.x;
         EngineHost.Steps(2);
-        Console.WriteLine("ground factory back at " + level.ground.transform.localPosition + ", weapon " + level.weapons.currentWeaponName);
+        Console.WriteLine("hero back at x " + heroX + ", ground factory back at " + level.ground.transform.localPosition + ", weapon " + level.weapons.currentWeaponName);
 
         Console.WriteLine("-- the run ends");
         level.hero.GetComponent<MoveX_ground>().speed = 0;

@@ -1,7 +1,7 @@
 /*
  * The level's manager: publishes the game camera and the player for the other scripts, tells
- * whether a run is in progress, wraps the int preferences, and restarts a run by dispatching the
- * global RESTART event.
+ * whether a run is in progress, wraps the int preferences, and restarts a run by putting the hero
+ * back at its start and dispatching the global RESTART event.
  */
 using UnityEngine;
 
@@ -13,6 +13,7 @@ public class AppManager : MonoBehaviour {
 
 	public Camera gameCamera;
 	public PlayerHealth hero;
+	private Vector3 heroStartPosition;
 
 	void Awake () {
 		gameCam = gameCamera;
@@ -21,9 +22,11 @@ public class AppManager : MonoBehaviour {
 
 	void Start () {
 		isGamePlaying = true;
+		heroStartPosition = hero.transform.position;
 	}
 
 	public void Restart () {
+		hero.transform.position = heroStartPosition;
 		GlobalEventManager.DispatchGlobalEvent("RESTART", this);
 	}
 

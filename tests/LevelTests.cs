@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +41,22 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
+    public void GroupChangedTwiceToSameGroup_TilesOfFirstGroupStillDespawnThroughTheirPool()
+    {
+        Level level = Level.Build();
+        EngineHost.Steps(30);
+        Tiling3 tile = level.ground.latestTileRight;
+        Assert.StartsWith("g1", tile.name);
+        string log = Captured(() =>
+        {
+            level.ground.GotoNextGroupIfSub(1);
+            level.ground.GotoNextGroupIfSub(1);
+            Assert.True(EngineHost.RunUntil(() => !tile.gameObject.activeSelf));
+        });
+        Assert.DoesNotContain("is not spawned", log);
+    }
+
+    [Fact]
     public void MasterGroupChange_MovesSubGround_SwapZoneFastForwardsGroundAndSwapsStaticBackground()
     {
         Level level = Level.Build();
@@ -60,20 +77,35 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
-    public void Restart_ResetsGroundFactoryReseterParallaxAndWeapon()
+    public void Restart_PutsHeroBack_ResetsGroundFactoryReseterParallaxAndWeapon_GroundGoesOnFromStartTiles()
     {
         Level level = Level.Build();
         EngineHost.Steps(100);
         level.weapons.UpdateWeapon(WeaponGroup.AXE);
-        level.hero.transform.position = Vector3.zero;
+        Tiling3 old = level.ground.latestTileRight;
         level.app.Restart();
+        Assert.Equal(Vector3.zero, level.hero.transform.position);
+        Assert.False(old.gameObject.activeSelf);
         EngineHost.Steps(2);
         Assert.Equal(new Vector3(15, 0, 10), level.ground.transform.localPosition);
-        PathologicalGames.PreRuntimePoolItem first = level.reseter.groundToReset[0];
-        Assert.True(first.gameObject.activeSelf);
-        Assert.Equal(new Vector3(-10, -2, 0), first.transform.localPosition);
+        // The reseter moves the scene's tile back, or spawns one from its pool there when it is despawned.
+        Transform scene = level.reseter.groundToReset[0].transform.parent;
+        Assert.Contains(Enumerable.Range(0, scene.childCount).Select(scene.GetChild),
+            t => t.gameObject.activeSelf && t.GetComponent<Tiling3>() && t.localPosition.Equals(new Vector3(-10, -2, 0)));
         Assert.Equal(1, level.parallax.restartIndex);
         Assert.Equal(WeaponGroup.SWORD, level.weapons.currentWeaponName);
+
+        EngineHost.Steps(30);
+        Tiling3 tile = level.ground.latestTileRight;
+        Assert.True(tile.transform.position.x > level.cam.transform.position.x);
+        while (tile.transform.position.x > 0)
+        {
+            Tiling3 left = tile.leftGround.GetComponent<Tiling3>();
+            Assert.True(left.gameObject.activeSelf);
+            Assert.Equal(tile.transform.position.x, left.Get3D_DistForNextGroundRightSpawn());
+            tile = left;
+        }
+        Assert.Equal(0, tile.transform.position.x);
     }
 
     [Fact]
