@@ -94,7 +94,7 @@ public static class Program
         }
         done = false;
         level.leaderboard.LoadXML(() => done = true);
-        if (EngineHost.RunUntil(() => done, 1f / 60f, 5)) Console.WriteLine("leaderboard: " + GlobalData.xmlLeaderboardData.OuterXml);
+        if (EngineHost.RunUntil(() => done, 1f / 60f, 5)) Console.WriteLine("leaderboard: " + (GlobalData.xmlLeaderboardData == null ? "not loaded" : GlobalData.xmlLeaderboardData.OuterXml));
 
         done = false;
         level.promo.LoadXML(() => { level.promoList.CreatePromoList(); done = true; });

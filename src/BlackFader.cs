@@ -15,6 +15,7 @@ public class BlackFader : MonoBehaviour
 	public int fadeIndex = 0;
 	public float alphaGoal;
     private System.Action onCompleteFunction;
+    private Tween fadeTween;
     public bool isIgnoringTimeScale = true;
     /// <summary>
     /// Only one callback is stored, so starting a new fade replaces one still pending.
@@ -53,8 +54,10 @@ public class BlackFader : MonoBehaviour
         if (target.GetComponent<Renderer>().material.HasProperty("_Color"))
         {
             // SetUpdate(true) runs the tween on unscaled time, so fades still progress while
-            // Time.timeScale is 0.
-            target.GetComponent<Renderer>().material.DOFade(alpha, time).SetUpdate(isIgnoringTimeScale).OnComplete(new DG.Tweening.TweenCallback(OnFadeComplete)).SetDelay(delay);
+            // Time.timeScale is 0. A fade still running is killed first, so it neither fights
+            // over alpha nor completes with the new callback.
+            if (fadeTween != null) fadeTween.Kill();
+            fadeTween = target.GetComponent<Renderer>().material.DOFade(alpha, time).SetUpdate(isIgnoringTimeScale).OnComplete(new DG.Tweening.TweenCallback(OnFadeComplete)).SetDelay(delay);
         }
         else // Text Mesh
         {

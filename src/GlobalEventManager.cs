@@ -31,6 +31,7 @@ public class GlobalEventManager : MonoBehaviour
         internal System.Action function;
         internal string GameObjectName = "null";
         public bool isClear = true;
+        internal bool isRemoving;
 
         internal ListenerData(string p_eventName, System.Action p_Function, Component p_componentListener)
         {
@@ -46,6 +47,7 @@ public class GlobalEventManager : MonoBehaviour
             GameObjectName = ((GameObject)componentListener.gameObject).name;
 
             isClear = false;
+            isRemoving = false;
         }
         internal void Clear()
         {
@@ -138,10 +140,15 @@ public class GlobalEventManager : MonoBehaviour
         Dictionary<Component, ListenerData> listenerDict = eventDataList[eventName];
 
         // One entry per component per event: a second AddListener from the same component for the
-        // same event is ignored, even with a different function.
+        // same event is ignored, even with a different function, unless the entry is waiting for
+        // its deferred removal: then the removal is cancelled and the entry takes the new function.
         if (!listenerDict.ContainsKey(componentListener))
         {
             listenerDict[componentListener] = GetNewListenerData(eventName, function, componentListener);
+        }
+        else if (listenerDict[componentListener].isRemoving)
+        {
+            listenerDict[componentListener].Init(eventName, function, componentListener);
         }
     }
     static ListenerData GetNewListenerData(string eventName, System.Action function, Component componentListener)
@@ -170,13 +177,17 @@ public class GlobalEventManager : MonoBehaviour
 
         // Accessing instance here creates a manager if none exists. Deferring the removal one
         // frame means a listener can call RemoveListener from its own callback without changing
-        // the dictionary that dispatch is enumerating.
+        // the dictionary that dispatch is enumerating. An AddListener before then cancels it.
+        if (eventDataList[eventName].ContainsKey(componentListener))
+            eventDataList[eventName][componentListener].isRemoving = true;
         instance.StartCoroutine(iRemoveListener2(eventName, function, componentListener));
     }
     static IEnumerator iRemoveListener2(string eventName, System.Action function, Component componentListener)
     {
         yield return 0;
-        iRemoveListener3(eventName, function, componentListener);
+        ListenerData listenerData;
+        if (eventDataList[eventName].TryGetValue(componentListener, out listenerData) && listenerData.isRemoving)
+            iRemoveListener3(eventName, function, componentListener);
     }
     static void iRemoveListener3(string eventName, System.Action function, Component componentListener)
     {
@@ -206,11 +217,16 @@ public class GlobalEventManager : MonoBehaviour
         var listenerDict = eventDataList[eventName];
         if (listenerDict == null) { return; }
 
-        foreach (var listenerData in listenerDict.Values)
+        // A copy is enumerated, because a callback may add or remove listeners of this event.
+        foreach (var listenerData in new List<ListenerData>(listenerDict.Values))
         {
             // Unity's overloaded == reports a destroyed component as null; such entries are queued
-            // because the dictionary cannot be changed during this foreach.
-            if(listenerData.componentListener == null)
+            // and removed after the loop. An entry removed by an earlier callback is skipped.
+            if (listenerData.isClear || listenerData.eventName != eventName)
+            {
+                continue;
+            }
+            else if(listenerData.componentListener == null)
             {
                 Debug.Log("listenerData.GameObjectName : " + listenerData.GameObjectName);
                 listenerToRemoveList.Add(listenerData);

@@ -191,6 +191,7 @@ public class GroundFactory : MonoBehaviour {
 		} else {
 			indexPrefabGroup = val;
 		}
+		if (!isTransition) Set_indexPrefab ();//Picks the next prefab in the new group's list, not the old group's index
 		//Makes sure this prefab is not the one who is controlling the groudn swapping
 		if (!isSubChange) {
 			if (subChangeList != null && subChangeList.Length > 0) {
@@ -263,7 +264,7 @@ public class GroundFactory : MonoBehaviour {
 			}else{
 				swapIndexDebug = 3;
 				distForNextGroundRightSpawn = latestTileRight.Get3D_DistForNextGroundRightSpawn();
-				transform.position = new Vector3(distForNextGroundRightSpawn, transform.localPosition.y, transform.localPosition.z);//Teleport infont of the player
+				transform.position = new Vector3(distForNextGroundRightSpawn, transform.position.y, transform.position.z);//Teleport infont of the player
 			}
 		}
 	}

@@ -102,6 +102,7 @@ public class LeaderboardCom : MonoBehaviour {
 		if (retry < maxRetry) {
 			StartCoroutine ("CheckIfCanEnterAgain");
 		} else {
+			retry = 0;
 			ShowNoInternetMsg(OnCheckIfCanEnterCompleteCallBack);
 		}
 	}
@@ -130,6 +131,7 @@ public class LeaderboardCom : MonoBehaviour {
 	}
 	
 	private void OnCheckIfCanEnterComplete(string p_response){
+		retry = 0;
 		if (p_response == "true") {
 			CAN_ENTER = true;			
 		} else {
@@ -188,6 +190,9 @@ public class LeaderboardCom : MonoBehaviour {
 	
 	private void OnSubmitError(string p_response){
 		Debug.Log("OnSubmitError : " + p_response);
+		IS_SUBMIT_SUCCESS = false;
+		canSubmit = true;
+		if(OnSubmitCompleteCallBack != null) OnSubmitCompleteCallBack();
 	}    
 	
 
@@ -199,7 +204,7 @@ public class LeaderboardCom : MonoBehaviour {
 	}
 	
 	
-	private float MaxXML_load;
+	private float MaxXML_load = 0.1f;//XML loads per second at most
 	public bool IsXMLLoadAllow = true;
 	public void LoadXML(	Action p_callBack = null	){
 
@@ -222,7 +227,7 @@ public class LeaderboardCom : MonoBehaviour {
 	private void OnLoadXMLError(
 		string p_response
 		){
-		
+		if(OnLoadXMLCompleteCallBack!=null) OnLoadXMLCompleteCallBack();
 	}
 	
 	IEnumerator OnLoadXMLCompleteCallBack_delay(){		

@@ -56,7 +56,7 @@ public class PromoCom : MonoBehaviour {
 	}
 	
 	
-	private float MaxXML_load;
+	private float MaxXML_load = 0.1f;//XML loads per second at most
 	public bool IsXMLLoadAllow = true;
 	public void LoadXML(	Action p_callBack = null	){
 

@@ -252,9 +252,9 @@ public class ScrollBadgeController : tk2dUIBaseDemoController
 		if(scrollAxes==Axes.XAxis)
 			position += (lastListItem.GetMaxBounds() - lastListItem.GetMinBounds()).x;
 		else if (scrollAxes == Axes.YAxis)
-			position += (lastListItem.GetMaxBounds() - lastListItem.GetMinBounds()).y;
+			position -= (lastListItem.GetMaxBounds() - lastListItem.GetMinBounds()).y;
 		// Content length is the absolute value of the final position after the footer's extent has
-		// been added.
+		// been added along the scroll direction.
 		manualScrollableArea.ContentLength = Mathf.Abs(position);
 	}
 	

@@ -188,7 +188,7 @@ public class ScrollPromoController : tk2dUIBaseDemoController
 			if(scrollAxes==Axes.XAxis)
 				position += (lastListItem.GetMaxBounds() - lastListItem.GetMinBounds()).x;
 			else if (scrollAxes == Axes.YAxis)
-				position += (lastListItem.GetMaxBounds() - lastListItem.GetMinBounds()).y;
+				position -= (lastListItem.GetMaxBounds() - lastListItem.GetMinBounds()).y;
 			manualScrollableArea.ContentLength = Mathf.Abs(position);
 
 			// The build loop left the cursor at numItem; it is reset so loading starts with the

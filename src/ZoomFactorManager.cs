@@ -59,8 +59,8 @@ public class ZoomFactorManager : MonoBehaviour {
 	
 	public void Fade(float val,float time=1, Ease ease=DG.Tweening.Ease.Linear)
 	{
-		// Replaces the stored tween reference without stopping an earlier tween, so ClearTween
-		// reaches only the latest one.
+		// An earlier tween still running is stopped first, so only one writes the zoom.
+		ClearTween();
 		tween = DOTween.To(()=>ZoomFactorInGame,x=>ZoomFactorInGame=x,val,time)
 			.SetEase(ease)
 				.OnUpdate(Update2);

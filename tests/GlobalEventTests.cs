@@ -48,4 +48,23 @@ public class GlobalEventTests : SceneTest
         GlobalEventManager.DispatchGlobalEvent("GO");
         Assert.Equal((2, 1), (calledA, calledB));
     }
+
+    [Fact]
+    public void RemoveThenAddInOneFrame_KeepsListening_CallbackAddingAListener_DoesNotStopDispatch()
+    {
+        Component a = Listener("a"), b = Listener("b"), c = Listener("c");
+        int calledA = 0, calledB = 0, calledC = 0;
+        GlobalEventManager.AddListener("GO", () => calledA++, a);
+        GlobalEventManager.RemoveListener("GO", null, a);
+        GlobalEventManager.AddListener("GO", () => calledA += 10, a);
+        EngineHost.Steps(2);
+        GlobalEventManager.DispatchGlobalEvent("GO");
+        Assert.Equal(10, calledA);
+
+        GlobalEventManager.AddListener("NEW", () => GlobalEventManager.AddListener("NEW", () => calledC++, c), a);
+        GlobalEventManager.AddListener("NEW", () => calledB++, b);
+        GlobalEventManager.DispatchGlobalEvent("NEW");
+        GlobalEventManager.DispatchGlobalEvent("NEW");
+        Assert.Equal((2, 1), (calledB, calledC));
+    }
 }

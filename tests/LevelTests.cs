@@ -41,6 +41,19 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
+    public void MasterGroupChange_WithoutTransition_SpawnsFromTheNewGroupsList()
+    {
+        Level level = Level.Build();
+        EngineHost.Step();
+        GroundFactory master = level.midground;
+        master.prefabGroupList[1].prefabNameList = new[] { "m2a" };
+        master.numMaxPrefabSameGroupNext1 = master.numMaxPrefabSameGroupNext2 = 9999;
+        master.numMaxPrefabSameGroupNext3 = 1;
+        for (int i = 0; i < 40; i++)
+            Assert.Contains(master.Spawn("", -1).name.Substring(0, 3), master.prefabGroupList[master.indexPrefabGroup].prefabNameList);
+    }
+
+    [Fact]
     public void GroupChangedTwiceToSameGroup_TilesOfFirstGroupStillDespawnThroughTheirPool()
     {
         Level level = Level.Build();

@@ -22,6 +22,24 @@ public class UiTests : SceneTest
     }
 
     [Fact]
+    public void BlackFader_NewFadeStopsTheRunningOne_WhichNeitherCallsBackNorHides()
+    {
+        GameObject black = Obj("fader");
+        black.AddComponent<Renderer>();
+        black.AddComponent<BlackFader>();
+        int called = 0;
+        BlackFader.FadeTo(0, 1);
+        EngineHost.Steps(30);
+        BlackFader.FadeTo(1, 1, () => called++);
+        EngineHost.Steps(40);
+        Assert.Equal(0, called);
+        Assert.True(black.activeSelf);
+        EngineHost.Steps(30);
+        Assert.Equal(1, called);
+        Assert.Equal(1, black.GetComponent<Renderer>().material.color.a, 3);
+    }
+
+    [Fact]
     public void BlackFader_WithoutColorProperty_SwitchesRendererAtOnce_WithoutCallback()
     {
         GameObject text = Obj("textFader");
@@ -66,6 +84,7 @@ public class UiTests : SceneTest
         Assert.False(level.badgeAlt.activeSelf);
         Assert.Equal(-2, level.badgeList.lastListItem.transform.localPosition.y);
         Assert.Equal(0, level.badgeList.lastListItem.transform.localPosition.x);
+        Assert.Equal(3, level.badgeList.manualScrollableArea.ContentLength);
     }
 
     [Fact]

@@ -32,6 +32,20 @@ public class WebTests : SceneTest
         GlobalData.xmlLeaderboardData = null;
         Assert.True(Run(cb => level.leaderboard.LoadXML(cb)));
         Assert.Null(GlobalData.xmlLeaderboardData);
+        EngineHost.Steps(11, 1f);
+        Assert.True(Run(cb => level.leaderboard.LoadXML(cb)));
+        Assert.NotNull(GlobalData.xmlLeaderboardData);
+    }
+
+    [Fact]
+    public void Leaderboard_Unreachable_SubmitAndLoadCallBack_SubmitCanBeTriedAgain()
+    {
+        PointServerAt(FreePort());
+        LeaderboardCom.IS_SUBMIT_SUCCESS = true;
+        Assert.True(Run(cb => level.leaderboard.Submit(42, "runner", cb)));
+        Assert.False(LeaderboardCom.IS_SUBMIT_SUCCESS);
+        Assert.True(level.leaderboard.canSubmit);
+        Assert.True(Run(cb => level.leaderboard.LoadXML(cb)));
     }
 
     [Fact]
@@ -81,6 +95,12 @@ public class WebTests : SceneTest
         Assert.True(EngineHost.RunUntil(() => items[1].img != null));
         Assert.Equal((200, 100), (items[0].img.width, items[0].imgHeight));
         Assert.False(level.promoList.loadingMsg.activeSelf);
+        Assert.Equal(3, level.promoList.manualScrollableArea.ContentLength);
+
+        GlobalData.xmlPromoData = null;
+        EngineHost.Steps(11, 1f);
+        Assert.True(Run(cb => level.promo.LoadXML(cb)));
+        Assert.NotNull(GlobalData.xmlPromoData);
     }
 
     [Fact]
