@@ -44,7 +44,7 @@ public class GlobalEventManager : MonoBehaviour
             function = p_Function;
             // The name is copied now so it can still be logged after the component is destroyed,
             // when dispatch finds componentListener null.
-            GameObjectName = ((GameObject)componentListener.gameObject).name;
+            GameObjectName = componentListener.gameObject.name;
 
             isClear = false;
             isRemoving = false;
@@ -108,7 +108,7 @@ public class GlobalEventManager : MonoBehaviour
     }
     public static void RemoveListenerOnDestroy(string eventName, System.Action function, Component componentListener)
     {
-        iRemoveListener3(eventName, function, componentListener);
+        iRemoveListenerNow(eventName, function, componentListener);
     }
     /// <summary>
     /// componentSender is not used; both overloads dispatch the same way.
@@ -180,16 +180,16 @@ public class GlobalEventManager : MonoBehaviour
         // the dictionary that dispatch is enumerating. An AddListener before then cancels it.
         if (eventDataList[eventName].ContainsKey(componentListener))
             eventDataList[eventName][componentListener].isRemoving = true;
-        instance.StartCoroutine(iRemoveListener2(eventName, function, componentListener));
+        instance.StartCoroutine(iRemoveListenerDeferred(eventName, function, componentListener));
     }
-    static IEnumerator iRemoveListener2(string eventName, System.Action function, Component componentListener)
+    static IEnumerator iRemoveListenerDeferred(string eventName, System.Action function, Component componentListener)
     {
         yield return 0;
         ListenerData listenerData;
         if (eventDataList[eventName].TryGetValue(componentListener, out listenerData) && listenerData.isRemoving)
-            iRemoveListener3(eventName, function, componentListener);
+            iRemoveListenerNow(eventName, function, componentListener);
     }
-    static void iRemoveListener3(string eventName, System.Action function, Component componentListener)
+    static void iRemoveListenerNow(string eventName, System.Action function, Component componentListener)
     {
         // Unlike iRemoveListener this does not check the name, so the event must already be in
         // eventDataList; the indexer throws KeyNotFoundException otherwise.
@@ -310,12 +310,12 @@ public class GlobalEventManager : MonoBehaviour
     {
         foreach (Dictionary<Component ,ListenerData> listenerDict in eventDataList.Values)
         {
-            // The values are copied to a list because iRemoveListener3 removes from listenerDict
+            // The values are copied to a list because iRemoveListenerNow removes from listenerDict
             // during this loop.
             foreach (ListenerData listenerData in new List<ListenerData>(listenerDict.Values))
             {
                 Debug.Log("listenerData.eventName : " + listenerData.eventName);
-                iRemoveListener3(listenerData.eventName, listenerData.function, listenerData.componentListener);
+                iRemoveListenerNow(listenerData.eventName, listenerData.function, listenerData.componentListener);
             }
         }
     }
