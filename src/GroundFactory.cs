@@ -148,8 +148,8 @@ public class GroundFactory : MonoBehaviour {
 		
 		GameObject spawnThis;
 		if(isTransition){
-			transitionPrefabMame = "env"+(indexPrefabGroup_Prev+1)+"_MidgroundTransition_To"+(indexPrefabGroup+1);//generating the name of the transitional pool based on the current and previous index group
-			spawnThis = pooltransition.prefabs[transitionPrefabMame].gameObject;
+			transitionPrefabName = "env"+(indexPrefabGroup_Prev+1)+"_MidgroundTransition_To"+(indexPrefabGroup+1);//generating the name of the transitional pool based on the current and previous index group
+			spawnThis = pooltransition.prefabs[transitionPrefabName].gameObject;
 			indexPrefabGroup_Prev = indexPrefabGroup;
 			
 		}else{
@@ -231,7 +231,7 @@ public class GroundFactory : MonoBehaviour {
 	[EasyEditor.Visibility("isSubChange", false)]
 	public int chanceToChange;
 	
-	string transitionPrefabMame = string.Empty;
+	string transitionPrefabName = string.Empty;
 	//ONLY Used BY GroundSwapZone.cs
 	[EasyEditor.Visibility("isSubChange", false)]
 	[TooltipAttribute(" Used only if isSubChange =  false;")]// This array also manages the swapping sequence for backgrounds stored in here
@@ -246,12 +246,12 @@ public class GroundFactory : MonoBehaviour {
 	public int swapIndexDebug = -1;
 	public void Swap(){
 		if (isSubChange) {
-			Swap2 ();//Swap py its origin script
+			MoveToLatestTileRight ();//Swap by its origin script
 		} else {
-			SetStaticBG();;//swap host gameobjecty
+			SetStaticBG();//swap host gameobjecty
 		}
 	}
-	void Swap2(){//Actual swmap method
+	void MoveToLatestTileRight(){//Actual swap method
 		swapIndexDebug = 0;
 		//If ground 3d ... if the game has right moving ground
 		if (latestTileRight) {
