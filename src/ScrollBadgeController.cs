@@ -224,13 +224,13 @@ public class ScrollBadgeController : tk2dUIBaseDemoController
 			
 			else if (scrollAxes == Axes.YAxis)
 			{
-				float ofsetVal = 0;
+				float offsetVal = 0;
 				// A lone row is lowered by 0.8 local units.
 				if(numItem_x2 == 1)
 				{
-					ofsetVal = -0.8f;
+					offsetVal = -0.8f;
 				}
-				layout.transform.localPosition = new Vector3(0, position +ofsetVal, 0);
+				layout.transform.localPosition = new Vector3(0, position +offsetVal, 0);
 			}
 			
 			DoSetActive(layout.transform, true);

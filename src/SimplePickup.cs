@@ -62,7 +62,7 @@ public class SimplePickup : MonoBehaviour
         while (gameObject.activeInHierarchy)
         {
             yield return new WaitForSeconds(1f);
-            CheckeIfLegitWeapon();
+            CheckIfLegitWeapon();
         }
     }
     /// <summary>
@@ -71,7 +71,7 @@ public class SimplePickup : MonoBehaviour
     /// sword, or a fire sword with charge left; an Axe pickup goes away if the hero holds an axe or
     /// a charged fire sword.
     /// </summary>
-    public bool CheckeIfLegitWeapon()
+    public bool CheckIfLegitWeapon()
     {
         if (WeaponGroup.instance != null && weaponType == WeaponType.Sword)
         {
@@ -108,7 +108,7 @@ public class SimplePickup : MonoBehaviour
     {
         // A pickup rejected here is already inactive, so normalState and isPickedUp are left as
         // they were.
-        if (!CheckeIfLegitWeapon())
+        if (!CheckIfLegitWeapon())
         {
             return;
         }

@@ -46,7 +46,7 @@ public class PickupWeaponTests : SceneTest
         Level level = Level.Build();
         EngineHost.Step();
         level.axePickup.weaponType = SimplePickup.WeaponType.Sword;
-        Assert.False(level.axePickup.CheckeIfLegitWeapon());
+        Assert.False(level.axePickup.CheckIfLegitWeapon());
 
         level.weapons.UpdateWeapon(WeaponGroup.SWORDFIRE);
         level.weapons.fireSwordVal = 0;
