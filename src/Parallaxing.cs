@@ -65,11 +65,7 @@ public class Parallaxing : MonoBehaviour {
 				parallax = -(backgroundTargetPosX) * System.Math.Abs (parallaxScales [i]);
 			}
 			parallax *= smoothing;
-			Vector3 backgroundTargetPos;
-			float backgroundTargetPosXf = backgrounds [i].position.x + parallax;
-
-			backgroundTargetPos = new Vector3 (backgroundTargetPosXf, backgrounds [i].position.y, backgrounds [i].position.z);
-			backgrounds [i].position = backgroundTargetPos;
+			backgrounds [i].position = new Vector3 (backgrounds [i].position.x + parallax, backgrounds [i].position.y, backgrounds [i].position.z);
 		}
 
 	

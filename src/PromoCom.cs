@@ -33,9 +33,7 @@ public class PromoCom : MonoBehaviour {
 	
 	public string promoXML{
 		get{	
-			string fileNameXMLLeaderboard = filePath +  "promo.xml";
-			
-			return fileNameXMLLeaderboard;
+			return filePath +  "promo.xml";
 		}
 	}
 

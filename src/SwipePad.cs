@@ -49,8 +49,7 @@ public class SwipePad : MonoBehaviour
         // nor cancel the tap.
         if (Mathf.Abs(gesture.deltaPosition.x) > minLength || Mathf.Abs(gesture.deltaPosition.y) > minLength)
         {
-            Vector3 trailPos = gesture.GetTouchToWorldPoint(5);
-            trail.transform.position = trailPos;
+            trail.transform.position = gesture.GetTouchToWorldPoint(5);
             gestureArray.Add(gesture);
             longTapMe.StopTouchUp();
         }

@@ -29,7 +29,7 @@ public class ZoomFactorManager : MonoBehaviour {
 		ZoomFactorInGame = tk2dCam.ZoomFactorInGame;
 	}
 	
-	void Update2()
+	void ApplyZoom()
 	{
 		tk2dCam.ZoomFactorInGame = ZoomFactorInGame;
 
@@ -63,6 +63,6 @@ public class ZoomFactorManager : MonoBehaviour {
 		ClearTween();
 		tween = DOTween.To(()=>ZoomFactorInGame,x=>ZoomFactorInGame=x,val,time)
 			.SetEase(ease)
-				.OnUpdate(Update2);
+				.OnUpdate(ApplyZoom);
 	}
 }
