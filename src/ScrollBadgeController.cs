@@ -160,17 +160,17 @@ public class ScrollBadgeController : tk2dUIBaseDemoController
 	{
 		if(contentRoot.GetComponent<BadgeBoxGroup>())
 		{
-			BadgeBoxGroup _c = contentRoot.GetComponent<BadgeBoxGroup>();
+			BadgeBoxGroup badgeBoxGroup = contentRoot.GetComponent<BadgeBoxGroup>();
 			
-			_c.Init1(listOfBadgeGained[_indexItem],listOfBadgeGained_dict[listOfBadgeGained[_indexItem]].textVal,listOfBadgeGained_dict[listOfBadgeGained[_indexItem]].textVal2);
+			badgeBoxGroup.Init1(listOfBadgeGained[_indexItem],listOfBadgeGained_dict[listOfBadgeGained[_indexItem]].textVal,listOfBadgeGained_dict[listOfBadgeGained[_indexItem]].textVal2);
 
 			_indexItem++;
 			if(_indexItem<numItem)
 			{
-				_c.Init2(listOfBadgeGained[_indexItem],listOfBadgeGained_dict[listOfBadgeGained[_indexItem]].textVal,listOfBadgeGained_dict[listOfBadgeGained[_indexItem]].textVal2);
+				badgeBoxGroup.Init2(listOfBadgeGained[_indexItem],listOfBadgeGained_dict[listOfBadgeGained[_indexItem]].textVal,listOfBadgeGained_dict[listOfBadgeGained[_indexItem]].textVal2);
 			}else
 			{
-				_c.Hide2();
+				badgeBoxGroup.Hide2();
 			}
 		}
 		// Moves past the right slot. If the row has no BadgeBoxGroup, only this increment runs, so
